@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TitleManager : MonoBehaviour {
+
+	void Start ()
+	{
+	
+	}
+
+	void Update () 
+	{
+	
+	}
+}
