@@ -20,6 +20,8 @@ public class GeneralManager : MonoBehaviour {
 
 	public JSONNode leaderboardJSONNOde;
 
+	public string serverURL = "https://game-scores.example/api/";
+
 	// Use this for initialization
 	void Awake () {
 
@@ -110,7 +112,7 @@ public class GeneralManager : MonoBehaviour {
                 UIManager.instance.ChangeHighscoreTextPosition(new Vector3(0, -861, 0));
                 UIManager.instance.ShowDebugMessageOnTitleScreen("Laster...");
 
-                string url = "https://game-scores.example/api/add.php";
+                string url = serverURL + "add.php";
 
                 WWW idGet = new WWW(url);
 
@@ -159,7 +161,7 @@ public class GeneralManager : MonoBehaviour {
 
 	public IEnumerator SubmitScoreToServer() {
 
-		string url = "https://game-scores.example/api/score.php?app_id=" + PlayerPrefs.GetInt ("USER_ID") + "&level=" + PoolManager.instance.speed + "&score=" + PlayerPrefs.GetInt ("Highscore") + "&username=" + WWW.EscapeURL (PlayerPrefs.GetString ("USER_NAME"));
+		string url = serverURL + "score.php?app_id=" + PlayerPrefs.GetInt ("USER_ID") + "&level=" + PoolManager.instance.speed + "&score=" + PlayerPrefs.GetInt ("Highscore") + "&username=" + WWW.EscapeURL (PlayerPrefs.GetString ("USER_NAME"));
 
 		WWW scorePost = new WWW(url);
 
@@ -225,7 +227,7 @@ public class GeneralManager : MonoBehaviour {
 
 	public IEnumerator GetLeaderboardInfo() {
 
-		string url = "https://game-scores.example/api/leaderboard.php";
+		string url = serverURL + "leaderboard.php";
 
 		WWW request = new WWW(url);
 
