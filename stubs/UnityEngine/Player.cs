@@ -13,9 +13,9 @@ namespace UnityEngine {
 		public static Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
 		public static List<Transform> roots = new List<Transform>();
 		internal static string loadedScene, nextScene;
-		static List<Coroutine> coroutines = new List<Coroutine>();
+		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-		static double clock, scaledClock;
+		internal static double clock, scaledClock;
 
 		public static void Boot(string scene) {
 			clock = scaledClock = 0;
@@ -138,24 +138,6 @@ namespace UnityEngine {
 			}
 			return coroutine;
 		}
-
-		internal static void Finish(Coroutine coroutine) {
-			coroutine.done = true;
-			coroutines.Remove(coroutine);
-		}
-
-		internal static bool Waits(object instruction) {
-			Coroutine coroutine = instruction as Coroutine;
-			WaitForSeconds wait = instruction as WaitForSeconds;
-			return (coroutine != null && !coroutine.done) || (wait != null && scaledClock < wait.until);
-		}
-
-		internal static void Started(object instruction) {
-			WaitForSeconds wait = instruction as WaitForSeconds;
-			if (wait != null) {
-				wait.until = scaledClock + wait.seconds;
-			}
-		}
 	}
 
 	public class Coroutine {
@@ -172,33 +154,31 @@ namespace UnityEngine {
 
 		// A coroutine goes on at most once a frame, once what it yielded is over, and ends with its object.
 		internal void Step() {
-			if (!owner) {
-				Player.Finish(this);
-				return;
-			}
-			if (frame == Time.frameCount || Player.Waits(routine.Current)) {
+			Coroutine coroutine = routine.Current as Coroutine;
+			WaitForSeconds wait = routine.Current as WaitForSeconds;
+			if (owner && (frame == Time.frameCount || (coroutine != null && !coroutine.done) || (wait != null && Player.scaledClock < wait.until))) {
 				return;
 			}
 			frame = Time.frameCount;
 			try {
-				if (routine.MoveNext()) {
-					Player.Started(routine.Current);
+				if (owner && routine.MoveNext()) {
 					return;
 				}
 			} catch (System.Exception e) {
 				Debug.Log(e);
 			}
-			Player.Finish(this);
+			done = true;
+			Player.coroutines.Remove(this);
 		}
 	}
 
+	// Counts scaled time from when it is made, which is when it is yielded.
 	public class WaitForSeconds {
 
-		internal float seconds;
 		internal double until;
 
 		public WaitForSeconds(float seconds) {
-			this.seconds = seconds;
+			until = Player.scaledClock + seconds;
 		}
 	}
 }
