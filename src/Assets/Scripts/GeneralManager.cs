@@ -18,7 +18,7 @@ public class GeneralManager : MonoBehaviour {
 
 	public float currentTimeScale;
 
-	public JSONNode leaderboardJSONNOde;
+	public JSONNode leaderboardJSONNode;
 
 	public string serverURL = "https://game-scores.example/api/";
 
@@ -246,10 +246,10 @@ public class GeneralManager : MonoBehaviour {
 			Debug.Log ("Succeed in getting leaderboard info");
 			Debug.Log ("Content: " + request.text);
 
-			leaderboardJSONNOde = JSON.Parse(request.text);
+			leaderboardJSONNode = JSON.Parse(request.text);
 
 			UIManager.instance.HideDebugMessageOnLeaderboardScreen ();
-			UIManager.instance.ShowNumberNameScoreTextOnLeaderboardScreen (leaderboardJSONNOde);
+			UIManager.instance.ShowNumberNameScoreTextOnLeaderboardScreen (leaderboardJSONNode);
 
 		}
 
