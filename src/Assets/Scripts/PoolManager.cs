@@ -10,7 +10,7 @@ public class PoolManager : MonoBehaviour
 	public string[] tags;
 	public static PoolManager instance;
 	public float speed = 0; 
-	float tempSpeed;
+	float startSpeed;
 	public float pseudoSpeed = 0;
 	public int poolCounter = 0;
 	
@@ -21,7 +21,7 @@ public class PoolManager : MonoBehaviour
 	}
 	void Start () 
 	{
-		tempSpeed = speed;
+		startSpeed = speed;
 		pseudoSpeed = speed;
 		GeneratePoolsAtTheBeginning ();
 	}
@@ -164,13 +164,13 @@ public class PoolManager : MonoBehaviour
 			pseudoSpeed = 7.4f;
 		}
 
-		Time.timeScale =  ((pseudoSpeed * 1)/tempSpeed)*1;
+		Time.timeScale = pseudoSpeed / startSpeed;
 	}
 	
 	public void ResetPoolSpeed()
 	{
-		this.speed = tempSpeed;
-		pseudoSpeed = tempSpeed;
+		this.speed = startSpeed;
+		pseudoSpeed = startSpeed;
 	}
 	#endregion
 }
