@@ -61,18 +61,18 @@ public class PoolManager : MonoBehaviour
 		}
 		else 
 			random = Random.Range(0,pools.Length);
-		GameObject temp = Instantiate(pools[random]);
+		GameObject newPool = Instantiate(pools[random]);
 		if(poolsParent.transform.childCount > 0)
 		{
-			temp.transform.position = new Vector3 (((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.x,((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.y,((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.z+36);
+			newPool.transform.position = new Vector3 (((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.x,((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.y,((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.z+36);
 		}
 		else
-			temp.transform.position = new Vector3 (0, 0, 0);
-		temp.transform.parent = poolsParent.transform;
-		temp.transform.localScale = ((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.localScale;
-		temp.name = "Pool"+(random+1);
-		GenerateBinForPool(temp);
-		temp.SetActive (true);
+			newPool.transform.position = new Vector3 (0, 0, 0);
+		newPool.transform.parent = poolsParent.transform;
+		newPool.transform.localScale = ((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.localScale;
+		newPool.name = "Pool"+(random+1);
+		GenerateBinForPool(newPool);
+		newPool.SetActive (true);
 		poolCounter++;
 		return;
 	}
@@ -87,34 +87,34 @@ public class PoolManager : MonoBehaviour
 			{
 				int kindRandom = -1;
 				kindRandom = Random.Range(1,4); 
-				GameObject temp = (newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1))).gameObject;
+				GameObject bin = (newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1))).gameObject;
 				if(cyc2!=activeBinIndex)
 				{
-					temp.SetActive(false);
+					bin.SetActive(false);
 				}
 				else
 				{
-					temp.GetComponent<BoxCollider>().enabled = true;
-					temp.GetComponent<Obstacle>().currentKindID = kindRandom+1;
-					temp.transform.GetChild(kindRandom).gameObject.SetActive (true);
-					(temp.transform.FindChild("Shadow")).gameObject.SetActive (true);
-					temp.tag = tags[kindRandom];
+					bin.GetComponent<BoxCollider>().enabled = true;
+					bin.GetComponent<Obstacle>().currentKindID = kindRandom+1;
+					bin.transform.GetChild(kindRandom).gameObject.SetActive (true);
+					(bin.transform.FindChild("Shadow")).gameObject.SetActive (true);
+					bin.tag = tags[kindRandom];
 				}
 			}
 		}
 	
 	}
 
-	public void DeactivateBinsInPool(GameObject newPool)
+	public void DeactivateBinsInPool(GameObject pool)
 	{
 		for (int cyc1 = 0; cyc1 < 1; cyc1++)
 		{
 			for(int cyc2 = 0; cyc2 < 3; cyc2++)
 			{
-				GameObject temp = (newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1))).gameObject;
-				GameObject temp3 = (temp.transform.FindChild("Shadow")).gameObject;
-				temp.SetActive(false);
-				temp3.SetActive(false);
+				GameObject bin = (pool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(pool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1))).gameObject;
+				GameObject shadow = (bin.transform.FindChild("Shadow")).gameObject;
+				bin.SetActive(false);
+				shadow.SetActive(false);
 			}
 		}
 		
