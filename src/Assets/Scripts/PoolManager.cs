@@ -64,12 +64,12 @@ public class PoolManager : MonoBehaviour
 		GameObject newPool = Instantiate(pools[random]);
 		if(poolsParent.transform.childCount > 0)
 		{
-			newPool.transform.position = new Vector3 (((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.x,((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.y,((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.position.z+36);
+			newPool.transform.position = new Vector3 (poolsParent.transform.GetChild (poolsParent.transform.childCount - 1).gameObject.transform.position.x,poolsParent.transform.GetChild (poolsParent.transform.childCount - 1).gameObject.transform.position.y,poolsParent.transform.GetChild (poolsParent.transform.childCount - 1).gameObject.transform.position.z+36);
 		}
 		else
 			newPool.transform.position = new Vector3 (0, 0, 0);
 		newPool.transform.parent = poolsParent.transform;
-		newPool.transform.localScale = ((poolsParent.transform.GetChild (poolsParent.transform.childCount - 1)).gameObject).transform.localScale;
+		newPool.transform.localScale = poolsParent.transform.GetChild (poolsParent.transform.childCount - 1).gameObject.transform.localScale;
 		newPool.name = "Pool"+(random+1);
 		GenerateBinForPool(newPool);
 		newPool.SetActive (true);
@@ -85,9 +85,8 @@ public class PoolManager : MonoBehaviour
 			int activeBinIndex = Random.Range (0, 3);
 			for(int cyc2 = 0; cyc2 < 3; cyc2++)
 			{
-				int kindRandom = -1;
-				kindRandom = Random.Range(1,4); 
-				GameObject bin = (newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1))).gameObject;
+				int kindRandom = Random.Range(1,4); 
+				GameObject bin = newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(newPool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1)).gameObject;
 				if(cyc2!=activeBinIndex)
 				{
 					bin.SetActive(false);
@@ -97,7 +96,7 @@ public class PoolManager : MonoBehaviour
 					bin.GetComponent<BoxCollider>().enabled = true;
 					bin.GetComponent<Obstacle>().currentKindID = kindRandom+1;
 					bin.transform.GetChild(kindRandom).gameObject.SetActive (true);
-					(bin.transform.FindChild("Shadow")).gameObject.SetActive (true);
+					bin.transform.FindChild("Shadow").gameObject.SetActive (true);
 					bin.tag = tags[kindRandom];
 				}
 			}
@@ -111,8 +110,8 @@ public class PoolManager : MonoBehaviour
 		{
 			for(int cyc2 = 0; cyc2 < 3; cyc2++)
 			{
-				GameObject bin = (pool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(pool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1))).gameObject;
-				GameObject shadow = (bin.transform.FindChild("Shadow")).gameObject;
+				GameObject bin = pool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.GetChild(pool.transform.GetChild(cyc1).gameObject.transform.FindChild("Obstacles").gameObject.transform.childCount - (cyc2+1)).gameObject;
+				GameObject shadow = bin.transform.FindChild("Shadow").gameObject;
 				bin.SetActive(false);
 				shadow.SetActive(false);
 			}
@@ -124,9 +123,9 @@ public class PoolManager : MonoBehaviour
 	#region move methods
 	void CheckFirstPool()
 	{
-		if (((poolsParent.transform.GetChild (0)).gameObject).transform.position.z < -38)
+		if (poolsParent.transform.GetChild (0).gameObject.transform.position.z < -38)
 		{
-			Destroy(((poolsParent.transform.GetChild (0)).gameObject));
+			Destroy(poolsParent.transform.GetChild (0).gameObject);
 			GeneratePool();
 		}
 	}
@@ -148,7 +147,7 @@ public class PoolManager : MonoBehaviour
 		for(int cyc = 0; cyc < 2; cyc++)
 		{
 			poolsParent.transform.GetChild(0).transform.position += new Vector3 (1000,0,0);
-			(poolsParent.transform.GetChild(0)).gameObject.SetActive(false);
+			poolsParent.transform.GetChild(0).gameObject.SetActive(false);
 			poolsParent.transform.GetChild(0).transform.parent = null;
 		}
 	}
